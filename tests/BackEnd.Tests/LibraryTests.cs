@@ -69,6 +69,17 @@ public class AutoMappingProfileTests
         Assert.Equal(sent.encryption_parameters, back.encryption_parameters);
         Assert.Equal((42L, 7L, true, "/sub", "a.txt"), (info.length, info.offset, info.compressed, info.path, info.name));
     }
+
+    [Fact]
+    public void Feedback_MapsToRecordAndBack()
+    {
+        FeedbackRecord created = Mapper.Map<FeedbackRecord>(new CreateFeedbackDto { platform = new PlatformDetails { Os = "linux" } });
+        FeedbackRecord stored = Mapper.Map<FeedbackRecord>(new FeedbackDto { feedback_id = "f", platform = new PlatformDetailsDto { os = "linux" } });
+        FeedbackDto back = Mapper.Map<FeedbackDto>(stored);
+
+        Assert.Equal("linux", created.Platform.os);
+        Assert.Equal(("f", "linux"), (back.feedback_id, back.platform.os));
+    }
 }
 
 public class DacFileTests
