@@ -93,7 +93,6 @@ public class AutoMappingProfile : Profile
             .ForMember(dest => dest.License, opt => opt.MapFrom(src => src));
         _ = CreateMap<CreateLicenseDto, LicenseRecord>();
         _ = CreateMap<LicenseDto, LicenseRecord>();
-        _ = CreateMap<LicenseRecord, LicenseDto>();
         _ = CreateMap<TempDacRecord, DacInfoDto>();
         _ = CreateMap<TempDacRecord, CreateStagedDacResponseDto>();
         // objects

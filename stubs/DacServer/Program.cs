@@ -266,7 +266,8 @@ public static class DacServerStandIn
             using var body = new MemoryStream();
             await ctx.Request.Body.CopyToAsync(body);
             byte[] content = body.ToArray();
-            if (!string.Equals(ctx.Request.Headers["X-Bz-Content-Sha1"], Sha1(content), StringComparison.OrdinalIgnoreCase))
+            if (string.IsNullOrEmpty(ctx.Request.ContentType)
+                || !string.Equals(ctx.Request.Headers["X-Bz-Content-Sha1"], Sha1(content), StringComparison.OrdinalIgnoreCase))
             {
                 return Results.BadRequest();
             }

@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using AutoMapper;
 using ValraTor.DacCommon;
 using ValraTor.DacCommon.DacFile;
@@ -39,6 +40,14 @@ public class AutoMappingProfileTests
 
         Assert.Equal(0, info.NumObjects);
         Assert.Equal(0, info.ObjectSize);
+    }
+
+    [Fact]
+    public void Configuration_HasOneMapPerTypePair()
+    {
+        var config = new MapperConfiguration(cfg => cfg.AddProfile<AutoMappingProfile>());
+
+        Assert.IsNotType<DuplicateTypeMapConfigurationException>(Xunit.Record.Exception(config.AssertConfigurationIsValid));
     }
 
     [Fact]
@@ -159,5 +168,13 @@ public class ValidationTests
         Assert.True(permission.HasPermission("CREATE_DAC"));
         Assert.False(permission.HasPermission("manage_users"));
         Assert.False(permission.HasPermission(" "));
+    }
+
+    [Fact]
+    public void UpdateDac_TakesABlankDescription()
+    {
+        var update = new UpdateDacDto { name = "n", description = "" };
+
+        Assert.True(Validator.TryValidateObject(update, new ValidationContext(update), null, true));
     }
 }

@@ -20,11 +20,20 @@ public class StorageTests
     {
         UploadUrlResponse upload = (await _storage.GetUploadUrl())!;
         using var request = new HttpRequestMessage(HttpMethod.Post, upload.UploadUrl) { Content = new ByteArrayContent(_content) };
+        request.Content.Headers.ContentType = new("application/octet-stream");
         request.Headers.TryAddWithoutValidation("Authorization", upload.AuthorizationToken);
         request.Headers.Add("X-Bz-File-Name", "/incoming/" + DacUtils.CreateId());
         request.Headers.Add("X-Bz-Content-Sha1", Convert.ToHexStringLower(SHA1.HashData(_content)));
         HttpResponseMessage response = await new HttpClient().SendAsync(request);
         return (await response.Content.ReadFromJsonAsync<B2FileInfo>())!;
+    }
+
+    [Fact]
+    public async Task UploadFile_IsAcceptedByStorage()
+    {
+        UploadUrlResponse upload = (await _storage.GetUploadUrl())!;
+
+        Assert.True(await _storage.UploadFile(DacUtils.CreateId(), new MemoryStream(_content), Convert.ToHexStringLower(SHA1.HashData(_content)), upload));
     }
 
     [Fact]

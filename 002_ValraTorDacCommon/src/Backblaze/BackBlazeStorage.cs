@@ -236,10 +236,10 @@ namespace ValraTor.DacCommon.Backblaze
             client.DefaultRequestHeaders.TryAddWithoutValidation("X-Bz-File-Name", "/incoming/" + filename);
             // A null sha1 is sent as an empty header value.
             client.DefaultRequestHeaders.TryAddWithoutValidation("X-Bz-Content-Sha1", sha1 ?? "");
-            client.DefaultRequestHeaders.TryAddWithoutValidation("Content-Type", "application/octet-stream");
 
             // Set up the file stream content
             var streamContent = new StreamContent(filestream);
+            streamContent.Headers.TryAddWithoutValidation("Content-Type", "application/octet-stream");
             var response = await client.PostAsync(uploadInfo.UploadUrl, streamContent);
             if (response.IsSuccessStatusCode)
             {

@@ -32,7 +32,7 @@ namespace ValraTor.DacCommon.Dtos
         /// A freeform text description of the DAC
         /// </summary>
         /// <example>This is my best DAC ever</example>
-        [Required]
+        [Required(AllowEmptyStrings = true)]
         [StringLength(2000, MinimumLength = 0)]
         public string description { get; set; } = string.Empty;
     }
