@@ -52,6 +52,9 @@ public class ViewOptions
 
     [Option('p', "password", Required = true, HelpText = "Password for user.")]
     public string Password { get; set; }= string.Empty;
+
+    [Option('s', "server", Required = true, HelpText = "Ambient Protect+ server the login is sent to; must match the file's.")]
+    public string ServerUrl { get; set; }= string.Empty;
 }
 
 [Verb("listorgs", HelpText = "Get a list organizations from an Ambient Protect+ server.")]
@@ -81,6 +84,9 @@ public class ExtractOptions
 
     [Option('o', "output", Required = true, HelpText = "Folder to extract DAC contents to.")]
     public string OutputFolder { get; set; }= string.Empty;
+
+    [Option('s', "server", Required = true, HelpText = "Ambient Protect+ server the login is sent to; must match the file's.")]
+    public string ServerUrl { get; set; }= string.Empty;
 }
 
 public static class DacTools
@@ -132,14 +138,18 @@ public static class DacTools
         else
         {
             ConsoleWriter.WriteLine("Failed to register dac", ConsoleColor.Red);
+            return 1;
         }
         
         if (opts.Upload)
         {
             ConsoleWriter.WriteLine("Uploading Dac", ConsoleColor.Gray);
-            ConsoleWriter.WriteLine(await client.UploadDacFile(generator.OutputFilename, record.DacId, record.HashSha1)
+            bool uploaded = await client.UploadDacFile(generator.OutputFilename, record.DacId, record.HashSha1);
+            ConsoleWriter.WriteLine(uploaded
                 ? "Upload Success!"
                 : "Upload Failed", ConsoleColor.Gray);
+            if (!uploaded)
+                return 1;
         }
         return 0; 
     }
@@ -147,6 +157,7 @@ public static class DacTools
     
     public static async Task<int> Extract(ExtractOptions opts)
     {
+        int result = 0;
         var dacFileInfo = new FileInfo(opts.DacFilename);
         if (!dacFileInfo.Exists)
         {
@@ -192,7 +203,12 @@ public static class DacTools
 
         if (!string.IsNullOrWhiteSpace(opts.UserId) && !string.IsNullOrWhiteSpace(opts.Password))
         {
-            var client = new DacServerClient(header.ServerUrl, DacTool.Utils.GetUserAgent());
+            if (!string.Equals(header.ServerUrl.TrimEnd('/'), opts.ServerUrl.TrimEnd('/'), StringComparison.OrdinalIgnoreCase))
+            {
+                ConsoleWriter.WriteLine("DAC file names another server than " + opts.ServerUrl + ". Login not sent.", ConsoleColor.Red);
+                return 1;
+            }
+            var client = new DacServerClient(opts.ServerUrl, DacTool.Utils.GetUserAgent());
 
             if (!await client.Login(opts.UserId, opts.Password))
             {
@@ -264,7 +280,7 @@ public static class DacTools
                                         ConsoleWriter.WriteLine("Signing agreement", ConsoleColor.Gray);
                                         await client.AgreeToLicense(header.DacId, license.License.LicenseId, license.License.Revision);
                                         waitingToSign = false;
-                                        licenses = await client.GetDacLicenses(header.DacId);
+                                        licenses = await client.GetDacLicenses(header.DacId) ?? licenses;
                                         break;
 
                                     case ConsoleKey.V:
@@ -335,7 +351,7 @@ public static class DacTools
                             }
 
                             using FileStream outStream = File.Open(outputFile, FileMode.Create);
-                            await DacUtils.TryExtractObjectFromDac(
+                            bool extracted = await DacUtils.TryExtractObjectFromDac(
                                 opts.DacFilename,                               //source file
                                 obj.offset,                                     //offset
                                 obj.length,                                     //length
@@ -349,7 +365,7 @@ public static class DacTools
                             //Verify file hash
                             string localHashToCheck = await Crypto.HashFile(outputFile);
                             ConsoleWriter.WriteKeyValue("Output Size", DacUtils.ConvertBytesToSize(new FileInfo(outputFile).Length), ConsoleColor.Yellow, ConsoleColor.Gray, 4);
-                            if (localHashToCheck == obj.hash)
+                            if (extracted && localHashToCheck == obj.hash)
                             {
 
                                 ConsoleWriter.WriteLine("Valid Hash - File extracted successfully", ConsoleColor.Green, depth: 4);
@@ -360,6 +376,8 @@ public static class DacTools
                                 ConsoleWriter.WriteLine("Invalid Hash", ConsoleColor.Red, 4);
                                 ConsoleWriter.WriteKeyValue("Expected SHA256", obj.hash, ConsoleColor.Red, ConsoleColor.Gray, 5);
                                 ConsoleWriter.WriteKeyValue("   Found SHA256", localHashToCheck, ConsoleColor.Red, ConsoleColor.Gray, 5);
+                                File.Delete(outputFile);
+                                result = 1;
 
                             }
                         }
@@ -382,7 +400,7 @@ public static class DacTools
         }
 
 
-        return 0;
+        return result;
     }
 
     private static bool IsWithinFolder(string path, string baseFolder)
@@ -463,7 +481,12 @@ public static class DacTools
 
         if (!string.IsNullOrWhiteSpace(opts.UserId) && !string.IsNullOrWhiteSpace(opts.Password))
         {
-            var client = new DacServerClient(header.ServerUrl, DacTool.Utils.GetUserAgent());
+            if (!string.Equals(header.ServerUrl.TrimEnd('/'), opts.ServerUrl.TrimEnd('/'), StringComparison.OrdinalIgnoreCase))
+            {
+                ConsoleWriter.WriteLine("DAC file names another server than " + opts.ServerUrl + ". Login not sent.", ConsoleColor.Red);
+                return 1;
+            }
+            var client = new DacServerClient(opts.ServerUrl, DacTool.Utils.GetUserAgent());
 
             if (!await client.Login(opts.UserId, opts.Password))
             {

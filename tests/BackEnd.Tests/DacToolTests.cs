@@ -47,12 +47,15 @@ public class DacToolTests(PackedDac packed) : IClassFixture<PackedDac>
     }
 
     [Fact]
-    public async Task Create_WithoutCreateDacPermission_Fails()
+    public async Task Create_WithoutCreateDacPermissionOrARegistration_Fails()
     {
         string output = PackedDac.TempFile();
+        CreateOptions overLongName = packed.Create(StandIn.OWNER, StandIn.OWNER_PASSWORD, PackedDac.TempFile());
+        (overLongName.Name, overLongName.Upload) = (new string('x', 300), false);
 
         Assert.Equal(1, await DacTools.CreateDac(packed.Create(StandIn.MEMBER, StandIn.MEMBER_PASSWORD, output)));
         Assert.False(File.Exists(output));
+        Assert.Equal(1, await DacTools.CreateDac(overLongName));
     }
 
     [Fact]
@@ -70,21 +73,27 @@ public class DacToolTests(PackedDac packed) : IClassFixture<PackedDac>
         bytes[DacFileHeader.HEADER_LENGTH + 1] ^= 0xFF;
         File.WriteAllBytes(tampered, bytes);
 
-        Assert.Equal(0, await DacTools.ViewDac(new ViewOptions { DacFilename = packed.DacFile, UserId = StandIn.OWNER, Password = StandIn.OWNER_PASSWORD }));
-        Assert.Equal(1, await DacTools.ViewDac(new ViewOptions { DacFilename = tampered, UserId = StandIn.OWNER, Password = StandIn.OWNER_PASSWORD }));
+        Assert.Equal(0, await DacTools.ViewDac(new ViewOptions { DacFilename = packed.DacFile, UserId = StandIn.OWNER, Password = StandIn.OWNER_PASSWORD, ServerUrl = StandIn.Url }));
+        Assert.Equal(1, await DacTools.ViewDac(new ViewOptions { DacFilename = tampered, UserId = StandIn.OWNER, Password = StandIn.OWNER_PASSWORD, ServerUrl = StandIn.Url }));
     }
 
     [Fact]
     public async Task Extract_WritesEveryFileBackInItsFolder()
     {
         string output = Directory.CreateTempSubdirectory().FullName;
-
-        int result = await DacTools.Extract(new ExtractOptions
+        ExtractOptions Options(string file) => new()
         {
-            DacFilename = packed.DacFile, UserId = StandIn.OWNER, Password = StandIn.OWNER_PASSWORD, OutputFolder = output,
-        });
+            DacFilename = file, UserId = StandIn.OWNER, Password = StandIn.OWNER_PASSWORD, OutputFolder = output, ServerUrl = StandIn.Url,
+        };
+        byte[] bytes = File.ReadAllBytes(packed.DacFile);
+        DacFileHeader header = DacFileHeader.Parse(bytes[..DacFileHeader.HEADER_LENGTH]);
+        header.ServerUrl = "http://127.0.0.1:1";
+        string otherServer = PackedDac.TempFile();
+        File.WriteAllBytes(otherServer, [.. header.ToBytes(), .. bytes[DacFileHeader.HEADER_LENGTH..]]);
 
-        Assert.Equal(0, result);
+        Assert.Equal(1, await DacTools.Extract(Options(otherServer)));
+        Assert.Empty(Directory.GetFileSystemEntries(output));
+        Assert.Equal(0, await DacTools.Extract(Options(packed.DacFile)));
         foreach (string file in new[] { "notes.txt", Path.Combine("sub", "random.bin") })
         {
             Assert.Equal(File.ReadAllBytes(Path.Combine(packed.Folder, file)), File.ReadAllBytes(Path.Combine(output, file)));
