@@ -1,6 +1,7 @@
 using CommandLine;
 using System.Security.Cryptography;
 using ValraTor.DacCommon;
+using ValraTor.DacCommon.Consts;
 using ValraTor.DacCommon.DacFile;
 using ValraTor.DacCommon.DacRecords;
 using ValraTor.DacCommon.Dtos;
@@ -111,7 +112,7 @@ public static class DacTools
         }
         ConsoleWriter.WriteKeyValue("Using OrgId", orgId, ConsoleColor.Yellow, depth: 1);
         
-        bool permission = await client.CheckOrgPermission(orgId, "create_dac");
+        bool permission = await client.CheckOrgPermission(orgId, ORG_PERMISSIONS_CONSTS.CREATE_DAC);
         if (!permission)
         {
             ConsoleWriter.WriteLine($"User does not have create_dac permissions in org '{opts.Org}'", ConsoleColor.Red);
@@ -172,7 +173,7 @@ public static class DacTools
             return 1;
         }
 
-        if (dacFileInfo.Length < 4096)
+        if (dacFileInfo.Length < DacFileHeader.HEADER_LENGTH)
         {
             Console.WriteLine("Invalid file, too short");
             return 1;
@@ -180,7 +181,7 @@ public static class DacTools
 
         string localHash = await Crypto.HashFile(opts.DacFilename);
         using FileStream fs = File.OpenRead(opts.DacFilename);
-        byte[] headerBytes = new byte[4096];
+        byte[] headerBytes = new byte[DacFileHeader.HEADER_LENGTH];
         await fs.ReadExactlyAsync(headerBytes);
         fs.Close();
         var header = new DacFileHeader();
@@ -253,7 +254,7 @@ public static class DacTools
 
                         ConsoleWriter.WriteKeyValue(
                             key:license.License.Title ?? "",
-                            value:license.IsSigned ? $"signed {license.SignatureDate}" : "unsigned"??"",
+                            value:license.IsSigned ? $"signed {license.SignatureDate}" : "unsigned",
                             license.IsSigned ? ConsoleColor.Green : ConsoleColor.Red,
                             ConsoleColor.Gray,
                             depth: 3);
@@ -344,7 +345,7 @@ public static class DacTools
                                 if (!Directory.Exists(folderPath))
                                     Directory.CreateDirectory(folderPath);
                             }
-                            catch (Exception e)
+                            catch (Exception)
                             {
                                 ConsoleWriter.WriteLine("Failed to create folder: " + folderPath + ". Skipping extraction." , ConsoleColor.Red, depth: 4);
                                 continue;
@@ -447,7 +448,7 @@ public static class DacTools
             return 1;
         }
 
-        if (dacFileInfo.Length < 4096)
+        if (dacFileInfo.Length < DacFileHeader.HEADER_LENGTH)
         {
             Console.WriteLine("Invalid file, too short");
             return 1;
@@ -455,7 +456,7 @@ public static class DacTools
 
         string hash = await Crypto.HashFile(opts.DacFilename);
         using FileStream fs = File.OpenRead(opts.DacFilename);
-        byte[] headerBytes = new byte[4096];
+        byte[] headerBytes = new byte[DacFileHeader.HEADER_LENGTH];
 
         //read serialized header
         await fs.ReadExactlyAsync(headerBytes);  
