@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.Security;
 using System.Text.Json.Serialization;
+using ValraTor.DacCommon.Consts;
 
 namespace ValraTor.DacCommon.Dtos
 {
@@ -32,7 +33,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression("^[a-f0-9]{32,}$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.ORG_ID_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string org_id { get; set; } = string.Empty;
 
         /// <summary>
@@ -40,7 +41,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression(@"^[a-f0-9]{32,}\.[a-f0-9]{32,}$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.DAC_ID_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string dac_id { get; set; } = string.Empty;
 
         /// <summary>
@@ -62,7 +63,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression("^[a-f0-9]{40,}$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.HASH_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string hash { get; set; } = string.Empty;
 
         /// <summary>
@@ -70,7 +71,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression("^[a-f0-9]{40,}$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.HASH_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string hashsha1 { get; set; } = string.Empty;
 
         /// <summary>
@@ -145,7 +146,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression("^[a-f0-9]{32,}$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.OBJECT_ID_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string object_id { get; set; } = DacUtils.CreateId();
 
         /// <summary>
@@ -186,7 +187,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression("^[a-f0-9]{40,}$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.HASH_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string hash { get; set; } = string.Empty;
 
         /// <summary>
@@ -194,7 +195,7 @@ namespace ValraTor.DacCommon.Dtos
         /// </summary>
         [Required]
         [StringLength(255, MinimumLength = 1)]
-        [RegularExpression("^AES256$", MatchTimeoutInMilliseconds = 100)]
+        [RegularExpression(VALIDATION_REGEX.ENCRYPTION_TYPE_REGEX, MatchTimeoutInMilliseconds = 100)]
         public string encryption_type { get; set; } = string.Empty;
 
         /// <summary>
