@@ -14,7 +14,7 @@ public class AutoMappingProfile : Profile
     public AutoMappingProfile()
     {
         // headers
-        _ = CreateMap<DacRecord, DacInfoDto>()
+        CreateMap<DacRecord, DacInfoDto>()
             .ForMember(dest => dest.created_by, opt => opt.MapFrom(src => src.Created_By))
             .ForMember(dest => dest.dac_id, opt => opt.MapFrom(src => src.DacId))
             .ForMember(dest => dest.creation_timestamp, opt => opt.MapFrom(src => src.Creation_Timestamp))
@@ -42,9 +42,9 @@ public class AutoMappingProfile : Profile
                         // Counts only objects with IsPublic set. For example, 5 objects with 2
                         // public give 2 for an outsider and 5 for an owner.
                         int num = 0;
-                        foreach (DacObjectRecord _ in src.Objects)
+                        foreach (DacObjectRecord obj in src.Objects)
                         {
-                            if (_.IsPublic)
+                            if (obj.IsPublic)
                             {
                                 num += 1;
                             }
@@ -65,54 +65,54 @@ public class AutoMappingProfile : Profile
                     // The same owner and shared-with test as the count, so the size always covers
                     // the same set of objects as NumObjects.
                     if (src.Owners.Contains(user_id) || src.Shared_With.Contains(user_id))
-                        foreach (DacObjectRecord _ in src.Objects)
+                        foreach (DacObjectRecord obj in src.Objects)
                         {
                             // Lengths are summed as long, so totals beyond int range still add up;
                             // for example, 3 objects of 2,000,000,000 bytes give 6,000,000,000.
-                            s += _.Length;
+                            s += obj.Length;
                         }
                     else
                     {
-                        foreach (DacObjectRecord _ in src.Objects)
+                        foreach (DacObjectRecord obj in src.Objects)
                         {
-                            if (_.IsPublic)
+                            if (obj.IsPublic)
                             {
                                 // Only public objects count toward an outsider's total, so an
                                 // outsider sees, say, 300 for public objects of 100 and 200 even
                                 // when a private one of 900 exists.
-                                s += _.Length;
+                                s += obj.Length;
                             }
                         }
                     }
                 }
                 return s;
             }));
-        _ = CreateMap<AcceptInviteDto, UserRecord>();
-        _ = CreateMap<LicenseRecord, LicenseDto>();
-        _ = CreateMap<LicenseRecord, DacLicenseDto>()
+        CreateMap<AcceptInviteDto, UserRecord>();
+        CreateMap<LicenseRecord, LicenseDto>();
+        CreateMap<LicenseRecord, DacLicenseDto>()
             .ForMember(dest => dest.License, opt => opt.MapFrom(src => src));
-        _ = CreateMap<CreateLicenseDto, LicenseRecord>();
-        _ = CreateMap<LicenseDto, LicenseRecord>();
-        _ = CreateMap<TempDacRecord, DacInfoDto>();
-        _ = CreateMap<TempDacRecord, CreateStagedDacResponseDto>();
+        CreateMap<CreateLicenseDto, LicenseRecord>();
+        CreateMap<LicenseDto, LicenseRecord>();
+        CreateMap<TempDacRecord, DacInfoDto>();
+        CreateMap<TempDacRecord, CreateStagedDacResponseDto>();
         // objects
-        _ = CreateMap<DacObjectRecord, ObjectInfoDto>()
+        CreateMap<DacObjectRecord, ObjectInfoDto>()
             .ForMember(dest => dest.length, opt => opt.MapFrom(src => src.Length))
             .ForMember(dest => dest.offset, opt => opt.MapFrom(src => src.Offset))
             .ForMember(dest => dest.is_public, opt => opt.MapFrom(src => src.IsPublic))
             .ForMember(dest => dest.allow_extraction, opt => opt.MapFrom(src => src.AllowExtraction));
         //Orgs
-        _ = CreateMap<OrganizationRecord, OrgInfoDto>()
+        CreateMap<OrganizationRecord, OrgInfoDto>()
             .ForMember(dest => dest.org_id, opt => opt.MapFrom(src => src.OrgId));
         //feedback
-        _ = CreateMap<FeedbackRecord, FeedbackDto>()
+        CreateMap<FeedbackRecord, FeedbackDto>()
             .ForMember(dest => dest.feedback_id, opt => opt.MapFrom(src => src.FeedbackId));
-        _ = CreateMap<FeedbackDto, FeedbackRecord>()
+        CreateMap<FeedbackDto, FeedbackRecord>()
             .ForMember(dest => dest.FeedbackId, opt => opt.MapFrom(src => src.feedback_id));
-        _ = CreateMap<PlatformDetails, PlatformDetailsDto>();
-        _ = CreateMap<CreateFeedbackDto, FeedbackRecord>();
+        CreateMap<PlatformDetails, PlatformDetailsDto>();
+        CreateMap<CreateFeedbackDto, FeedbackRecord>();
         // events
-        _ = CreateMap<DacEvent, DacEventDto>()
+        CreateMap<DacEvent, DacEventDto>()
             .ForMember(dest => dest.dac_id, opt => opt.MapFrom(src => src.DacId))
             .ForMember(dest => dest.object_id, opt => opt.MapFrom(src => src.ObjectId))
             .ForMember(dest => dest.user_id, opt => opt.MapFrom(src => src.UserId))
@@ -121,19 +121,19 @@ public class AutoMappingProfile : Profile
             .ForMember(dest => dest.event_id, opt => opt.MapFrom(src => src.EventId));
         // A registration maps onto a new record; members not listed here are matched by name or
         // left at their defaults.
-        _ = CreateMap<RegisterDacDto, DacRecord>()
+        CreateMap<RegisterDacDto, DacRecord>()
             .ForMember(dest => dest.OrgId, opt => opt.MapFrom(src => src.org_id))
             .ForMember(dest => dest.DacId, opt => opt.MapFrom(src => src.dac_id))
             .ForMember(dest => dest.Created_By, opt => opt.MapFrom(src => src.created_by))
             .ForMember(dest => dest.IsNamePublic, opt => opt.MapFrom(src => src.is_name_public))
             .ForMember(dest => dest.IsDescriptionPublic, opt => opt.MapFrom(src => src.is_description_public));
-        _ = CreateMap<RegisterObjectDto, DacObjectRecord>()
+        CreateMap<RegisterObjectDto, DacObjectRecord>()
             .ForMember(dest => dest.IsPublic, opt => opt.MapFrom(src => src.is_public))
             .ForMember(dest => dest.AllowExtraction, opt => opt.MapFrom(src => src.allow_extraction));
-        _ = CreateMap<DacRecord, RegisterDacDto>()
+        CreateMap<DacRecord, RegisterDacDto>()
             .ForMember(dest => dest.org_id, opt => opt.MapFrom(src => src.OrgId))
             .ForMember(dest => dest.dac_id, opt => opt.MapFrom(src => src.DacId))
             .ForMember(dest => dest.created_by, opt => opt.MapFrom(src => src.Created_By));
-        _ = CreateMap<DacObjectRecord, RegisterObjectDto>();
+        CreateMap<DacObjectRecord, RegisterObjectDto>();
     }
 }

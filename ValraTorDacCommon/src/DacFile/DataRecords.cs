@@ -57,9 +57,9 @@ namespace ValraTor.DacCommon.DacFile
         /// </summary>
         public byte[] ToBytes()
         {
-            byte[]? buffer = new byte[HEADER_LENGTH];
+            byte[] buffer = new byte[HEADER_LENGTH];
 
-            byte[]? headerData = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(this));
+            byte[] headerData = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(this));
 
             // Trims Metadata one character at a time until the encoded JSON fits; other fields are
             // never cut, so a long value elsewhere can never be fitted.
